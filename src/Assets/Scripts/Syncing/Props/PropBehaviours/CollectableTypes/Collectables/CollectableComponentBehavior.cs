@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectableComponentBehavior : CollectableItemBehavior
+{
+    public CollectableComponentBehavior() : base(PropPrototypeId.CollectableComponent)
+    {
+        
+    }
+}

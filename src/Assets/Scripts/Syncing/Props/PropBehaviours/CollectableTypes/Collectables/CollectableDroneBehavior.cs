@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectableDroneBehavior : MultiPartCollectable
+{
+    public CollectableDroneBehavior() : base(PropPrototypeId.CollectableDrone)
+    {
+        
+    }
+}

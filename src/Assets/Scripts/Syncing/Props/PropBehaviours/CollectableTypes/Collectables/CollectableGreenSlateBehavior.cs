@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectableGreenSlateBehavior : CollectableItemBehavior
+{
+    public CollectableGreenSlateBehavior() : base(PropPrototypeId.CollectableGreenSlate)
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectableHackSpikeBehavior : CollectableItemBehavior
+{
+    public CollectableHackSpikeBehavior() : base(PropPrototypeId.CollectableHackSpike)
+    {
+        
+    }
+}

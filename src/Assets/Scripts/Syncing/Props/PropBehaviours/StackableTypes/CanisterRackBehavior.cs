@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UIElements;
+
+public class CanisterRackBehavior : RefreshableLootBehavior
+{
+    public CanisterRackBehavior() : base(PropPrototypeId.CanisterRack)
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectableOverrideModuleBehavior : CollectableItemBehavior
+{
+    public CollectableOverrideModuleBehavior()
+        : base(PropPrototypeId.CollectableOverrideModule)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectablePlasmaCellBehavior : CollectableItemBehavior
+{
+    public CollectablePlasmaCellBehavior()
+        : base(PropPrototypeId.CollectablePlasmaCell)
+    {
+    }
+}

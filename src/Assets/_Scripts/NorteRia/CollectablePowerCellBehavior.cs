@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectablePowerCellBehavior : CollectableItemBehavior
+{
+    public CollectablePowerCellBehavior()
+        : base(PropPrototypeId.CollectablePowerCell)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CollectableRifleBehaviour : MultiPartCollectable
+{
+    public CollectableRifleBehaviour() : base(PropPrototypeId.CollectableRifle)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CollectableStructBehavior : CollectableItemBehavior
+{
+    public CollectableStructBehavior()
+        : base(PropPrototypeId.CollectableStruct)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DoorHatchBehaviour : DoorBehaviour
+{
+    public DoorHatchBehaviour() : base(PropPrototypeId.DoorHatch)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DoorMaintBehaviour : DoorBehaviour
+{
+    public DoorMaintBehaviour() : base(PropPrototypeId.DoorMaint)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DoorSingleGlassBehaviour : DoorBehaviour
+{
+    public DoorSingleGlassBehaviour() : base(PropPrototypeId.DoorSingleGlass)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DoorSingleItemBehaviour : DoorBehaviour
+{
+    public DoorSingleItemBehaviour() : base(PropPrototypeId.DoorSingleItem)
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LifeSupportBehaviour : PropBehaviour
+{
+    public LifeSupportBehaviour() : base(PropPrototypeId.LifeSupport)
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class OverheadLockerBehavior : RefreshableLootBehavior
+{
+    public OverheadLockerBehavior() : base(PropPrototypeId.OverheadLocker)
+    {
+    }
+}
