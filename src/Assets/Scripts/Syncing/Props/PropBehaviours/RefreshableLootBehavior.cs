@@ -1,0 +1,6 @@
+public class RefreshableLootBehavior : PropBehaviour
+{
+    public RefreshableLootBehavior(PropPrototypeId propPrototypeId) : base(propPrototypeId)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks the UIDocument of the screen's UI.
+public class ScreenUIHolder : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+public class SlotCrafterBehavior : PropBehaviour
+{
+    public SlotCrafterBehavior(PropPrototypeId propPrototypeId) : base(propPrototypeId)
+    {
+    }
+}

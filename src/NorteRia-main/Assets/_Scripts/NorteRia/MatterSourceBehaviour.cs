@@ -1,0 +1,6 @@
+public class MatterSourceBehaviour : MultiSourceBehaviour
+{
+    public MatterSourceBehaviour() : base(PropPrototypeId.MatterSource)
+    {
+    }
+}

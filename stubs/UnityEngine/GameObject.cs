@@ -1,0 +1,103 @@
+// Stand-in for Unity's UnityEngine.GameObject (written for this project; not Unity's code).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine;
+
+public class GameObject : Object
+{
+    internal readonly List<Component> components = new List<Component>();
+    internal bool sceneRoot;
+
+    public GameObject() : this("New Game Object")
+    {
+    }
+
+    public GameObject(string name) : this(name, true)
+    {
+    }
+
+    internal GameObject(string name, bool inScene)
+    {
+        this.name = name;
+        this.transform = new Transform(this);
+        this.components.Add(this.transform);
+        if (inScene)
+            this.transform.Attach(null);
+    }
+
+    // Stand-in only: a root object outside the scene (a prefab asset).
+    public static GameObject CreatePrefab(string name) => new GameObject(name, false);
+
+    public Transform transform { get; }
+
+    public bool activeSelf { get; internal set; } = true;
+
+    public bool activeInHierarchy => !this.destroyed && this.activeSelf && (this.transform.parent == null ? this.sceneRoot : this.transform.parent.gameObject.activeInHierarchy);
+
+    public int layer { get; set; }
+
+    public void SetActive(bool value)
+    {
+        if (this.activeSelf != value)
+        {
+            this.activeSelf = value;
+            Scene.Refresh(this);
+        }
+    }
+
+    public T AddComponent<T>() where T : Component => (T)this.AddComponent(typeof(T));
+
+    public Component AddComponent(Type componentType)
+    {
+        var c = (Component)Activator.CreateInstance(componentType, true);
+        c.gameObject = this;
+        Scene.FillCollections(c);
+        this.components.Add(c);
+        Scene.Sync(c);
+        return c;
+    }
+
+    public T GetComponent<T>()
+    {
+        foreach (Component c in this.components)
+        {
+            if (c is T found)
+                return found;
+        }
+        return default;
+    }
+
+    public T GetComponentInChildren<T>()
+    {
+        T[] found = this.GetComponentsInChildren<T>();
+        return found.Length > 0 ? found[0] : default;
+    }
+
+    public T[] GetComponentsInChildren<T>()
+    {
+        var found = new List<T>();
+        this.Collect(found);
+        return found.ToArray();
+    }
+
+    public T GetComponentInParent<T>()
+    {
+        T found = this.GetComponent<T>();
+        return found != null || this.transform.parent == null ? found : this.transform.parent.gameObject.GetComponentInParent<T>();
+    }
+
+    private void Collect<T>(List<T> found)
+    {
+        foreach (Component c in this.components)
+        {
+            if (c is T match)
+                found.Add(match);
+        }
+        foreach (Transform child in this.transform.children)
+        {
+            if (child.gameObject.activeSelf)
+                child.gameObject.Collect(found);
+        }
+    }
+}

@@ -1,0 +1,145 @@
+// Stand-in for Unity's player loop and scene: lifecycle messages by reflection, frames, scene reset (written for this project; not Unity's code).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
+
+namespace UnityEngine;
+
+// Stand-in only: the host runs frames with it.
+public static class PlayerLoop
+{
+    public static void RunFrame()
+    {
+        for (List<Behaviour> due = PlayerLoop.Live(b => !b.started); due.Count > 0; due = PlayerLoop.Live(b => !b.started))
+        {
+            foreach (Behaviour b in due)
+            {
+                if (!b.started && PlayerLoop.IsLive(b))
+                {
+                    b.started = true;
+                    Scene.Send(b, "Start");
+                }
+            }
+        }
+        foreach (Behaviour b in PlayerLoop.Live(b => b.started))
+        {
+            if (PlayerLoop.IsLive(b))
+                Scene.Send(b, "Update");
+        }
+        foreach (Behaviour b in PlayerLoop.Live(b => b is Camera))
+        {
+            RenderPipelineManager.BeginCamera((Camera)b);
+            ((Camera)b).GetUniversalAdditionalCameraData().scriptableRenderer.Render((Camera)b);
+        }
+        Input.keysDown.Clear();
+    }
+
+    public static void ResetScene()
+    {
+        foreach (GameObject root in Scene.roots.ToArray())
+            Object.Destroy(root);
+        Input.keysDown.Clear();
+    }
+
+    private static bool IsLive(Behaviour b) => !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
+
+    private static List<Behaviour> Live(Predicate<Behaviour> filter)
+    {
+        var found = new List<Behaviour>();
+        foreach (GameObject go in Scene.Walk())
+        {
+            foreach (Component c in go.components)
+            {
+                if (c is Behaviour b && PlayerLoop.IsLive(b) && filter(b))
+                    found.Add(b);
+            }
+        }
+        return found;
+    }
+}
+
+internal static class Scene
+{
+    internal const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    internal static readonly List<GameObject> roots = new List<GameObject>();
+    private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+
+    // Scene objects depth-first from the roots in creation order.
+    internal static List<GameObject> Walk(List<GameObject> found = null, List<Transform> level = null)
+    {
+        found ??= new List<GameObject>();
+        foreach (Transform t in level ?? Scene.roots.ConvertAll(root => root.transform))
+        {
+            found.Add(t.gameObject);
+            Scene.Walk(found, t.children);
+        }
+        return found;
+    }
+
+    // The activation pass, object by object depth-first: Awake (once) then OnEnable, or OnDisable for what stopped being live.
+    internal static void Refresh(GameObject go)
+    {
+        foreach (Component c in go.components.ToArray())
+            Scene.Sync(c);
+        foreach (Transform child in go.transform.children.ToArray())
+            Scene.Refresh(child.gameObject);
+    }
+
+    internal static void Sync(Component c)
+    {
+        if (!c.awoken && !c.destroyed && c.gameObject.activeInHierarchy)
+        {
+            c.awoken = true;
+            Scene.Send(c, "Awake");
+        }
+        if (c is Behaviour b && b.live != (b.awoken && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy))
+        {
+            b.live = !b.live;
+            Scene.Send(b, b.live ? "OnEnable" : "OnDisable");
+        }
+    }
+
+    // The first parameterless declaration walking up from the most derived type; invoked virtually.
+    internal static void Send(Component c, string message)
+    {
+        if (!Scene.messages.TryGetValue((c.GetType(), message), out MethodInfo method))
+        {
+            for (Type t = c.GetType(); t != null && method == null; t = t.BaseType)
+                method = t.GetMethod(message, Scene.Declared, null, Type.EmptyTypes, null);
+            Scene.messages[(c.GetType(), message)] = method;
+        }
+        try
+        {
+            method?.Invoke(c, null);
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+    }
+
+    // As Unity's serializer leaves them: null public or [SerializeField] arrays and List<> become empty ones.
+    internal static void FillCollections(Component c)
+    {
+        for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(Scene.Declared))
+            {
+                Type ft = f.FieldType;
+                bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && (ft.IsArray || list) && f.GetValue(c) == null)
+                    f.SetValue(c, list ? Activator.CreateInstance(ft) : Array.CreateInstance(ft.GetElementType(), 0));
+            }
+        }
+    }
+
+    internal static void MarkDestroyed(GameObject go)
+    {
+        go.destroyed = true;
+        go.components.ForEach(c => c.destroyed = true);
+        go.transform.children.ForEach(child => Scene.MarkDestroyed(child.gameObject));
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for Unity's UnityEngine.Debug, Input, KeyCode, SerializeField and Serialization.FormerlySerializedAs (written for this project; not Unity's code).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode { None, E, Tab }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+    }
+
+    public static class Input
+    {
+        // Stand-in only: the host fills it before a frame; PlayerLoop.RunFrame clears it at the frame's end.
+        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+
+        public static bool GetKeyDown(KeyCode key) => Input.keysDown.Contains(key);
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAs : Attribute
+    {
+        public FormerlySerializedAs(string oldName)
+        {
+        }
+    }
+}
