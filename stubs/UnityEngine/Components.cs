@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Component, Behaviour, MonoBehaviour, Collider, Camera, Mesh, Material (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Component and its kin: Behaviour, MonoBehaviour, Collider, Camera, Mesh... (written for this project; not Unity's code).
 namespace UnityEngine;
 
 public class Component : Object
@@ -11,8 +11,8 @@ public class Component : Object
 
     public override string name
     {
-        get { return this.gameObject.name; }
-        set { this.gameObject.name = value; }
+        get => this.gameObject.name;
+        set => this.gameObject.name = value;
     }
 
     public T GetComponent<T>() => this.gameObject.GetComponent<T>();
@@ -31,10 +31,7 @@ public class Behaviour : Component
 
     public bool enabled
     {
-        get
-        {
-            return this.isEnabled;
-        }
+        get => this.isEnabled;
         set
         {
             this.isEnabled = value;

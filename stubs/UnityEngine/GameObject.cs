@@ -1,12 +1,13 @@
 // Stand-in for Unity's UnityEngine.GameObject (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine;
 
 public class GameObject : Object
 {
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
     internal bool sceneRoot;
 
     public GameObject() : this("New Game Object")
@@ -58,46 +59,19 @@ public class GameObject : Object
         return c;
     }
 
-    public T GetComponent<T>()
-    {
-        foreach (Component c in this.components)
-        {
-            if (c is T found)
-                return found;
-        }
-        return default;
-    }
+    public T GetComponent<T>() => this.components.OfType<T>().FirstOrDefault();
 
-    public T GetComponentInChildren<T>()
-    {
-        T[] found = this.GetComponentsInChildren<T>();
-        return found.Length > 0 ? found[0] : default;
-    }
+    public T GetComponentInChildren<T>() => this.GetComponentsInChildren<T>().FirstOrDefault();
 
+    // Self, then descendants depth-first, skipping those whose activeSelf is false.
     public T[] GetComponentsInChildren<T>()
     {
-        var found = new List<T>();
-        this.Collect(found);
-        return found.ToArray();
+        return this.components.OfType<T>().Concat(this.transform.children.Where(t => t.gameObject.activeSelf).SelectMany(t => t.gameObject.GetComponentsInChildren<T>())).ToArray();
     }
 
     public T GetComponentInParent<T>()
     {
         T found = this.GetComponent<T>();
         return found != null || this.transform.parent == null ? found : this.transform.parent.gameObject.GetComponentInParent<T>();
-    }
-
-    private void Collect<T>(List<T> found)
-    {
-        foreach (Component c in this.components)
-        {
-            if (c is T match)
-                found.Add(match);
-        }
-        foreach (Transform child in this.transform.children)
-        {
-            if (child.gameObject.activeSelf)
-                child.gameObject.Collect(found);
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine maths structs, Mathf, Ray and RaycastHit (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine maths: Vector3, Quaternion, Matrix4x4, Color, Ray... (written for this project; not Unity's code).
 using System;
 using System.Globalization;
 
@@ -55,20 +55,20 @@ public struct Quaternion
     public Vector3 eulerAngles => Quaternion.Wrap(new Vector3(
         MathF.Asin(Math.Clamp(2 * (this.w * this.x - this.y * this.z), -1f, 1f)),
         MathF.Atan2(2 * (this.x * this.z + this.w * this.y), 1 - 2 * (this.x * this.x + this.y * this.y)),
-        MathF.Atan2(2 * (this.x * this.y + this.w * this.z), 1 - 2 * (this.x * this.x + this.z * this.z))) * Deg);
+        MathF.Atan2(2 * (this.x * this.y + this.w * this.z), 1 - 2 * (this.x * this.x + this.z * this.z))) * Quaternion.Deg);
 
     public static Quaternion Euler(Vector3 euler) => Quaternion.Euler(euler.x, euler.y, euler.z);
 
     public static Quaternion Euler(float x, float y, float z)
     {
-        float hx = x / Deg / 2, hy = y / Deg / 2, hz = z / Deg / 2;
+        float hx = x / Quaternion.Deg / 2, hy = y / Quaternion.Deg / 2, hz = z / Quaternion.Deg / 2;
         return new Quaternion { y = MathF.Sin(hy), w = MathF.Cos(hy) } * new Quaternion { x = MathF.Sin(hx), w = MathF.Cos(hx) } * new Quaternion { z = MathF.Sin(hz), w = MathF.Cos(hz) };
     }
 
     public static Quaternion LookRotation(Vector3 forward)
     {
         Vector3 f = forward.normalized;
-        return f.sqrMagnitude == 0 ? Quaternion.identity : Quaternion.Euler(-MathF.Asin(Math.Clamp(f.y, -1f, 1f)) * Deg, MathF.Atan2(f.x, f.z) * Deg, 0);
+        return f.sqrMagnitude == 0 ? Quaternion.identity : Quaternion.Euler(-MathF.Asin(Math.Clamp(f.y, -1f, 1f)) * Quaternion.Deg, MathF.Atan2(f.x, f.z) * Quaternion.Deg, 0);
     }
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion

@@ -1,7 +1,8 @@
-// Stand-in for Unity's UnityEngine.Object: names, ids, Instantiate, Destroy, Find (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Object (written for this project; not Unity's code).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine;
@@ -12,15 +13,10 @@ public class Object
 {
     private static int lastId;
     private static readonly MethodInfo cloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-    private string objectName;
     internal int id = ++Object.lastId;
     internal bool destroyed;
 
-    public virtual string name
-    {
-        get { return this.objectName; }
-        set { this.objectName = value; }
-    }
+    public virtual string name { get; set; }
 
     public int GetInstanceID() => this.id;
 
@@ -52,16 +48,8 @@ public class Object
 
     public static T FindFirstObjectByType<T>(FindObjectsInactive findObjectsInactive) where T : Object
     {
-        foreach (GameObject go in Scene.Walk())
-        {
-            if (findObjectsInactive == FindObjectsInactive.Include || go.activeInHierarchy)
-            {
-                T found = go.GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-        }
-        return null;
+        bool all = findObjectsInactive == FindObjectsInactive.Include;
+        return Scene.Walk().Where(go => all || go.activeInHierarchy).Select(go => go.GetComponent<T>()).FirstOrDefault(found => found != null);
     }
 
     public static T FindObjectOfType<T>() where T : Object => Object.FindFirstObjectByType<T>();
@@ -74,21 +62,11 @@ public class Object
         var map = new Dictionary<Object, Object>();
         GameObject copy = Object.CopyTree(source, map);
         copy.name = source.name + "(Clone)";
-        foreach (Object o in map.Values)
-        {
-            if (o is Component c && !(c is Transform))
-                Object.Remap(c, map);
-        }
-        Transform t = copy.transform, s = source.transform;
-        if (parent == null)
-        {
-            t.localPosition = s.position;
-            t.localRotation = s.rotation;
-            t.localScale = s.LossyScale;
-        }
-        t.Attach(parent);
-        if (parent != null && worldPositionStays)
-            t.SetWorldPose(s.position, s.rotation, s.LossyScale);
+        foreach (Component c in map.Values.OfType<Component>().Where(k => !(k is Transform)))
+            Object.Remap(c, map);
+        copy.transform.Attach(parent);
+        if (parent == null || worldPositionStays)
+            copy.transform.SetWorldPose(source.transform.position, source.transform.rotation, source.transform.LossyScale);
         Scene.Refresh(copy);
         return (T)map[original];
     }

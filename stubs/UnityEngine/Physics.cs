@@ -1,6 +1,7 @@
-// Stand-in for Unity's UnityEngine.Physics, over the SphereColliders of the scene (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Physics, over the scene's SphereColliders (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine;
 
@@ -9,47 +10,33 @@ public static class Physics
     public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask)
     {
         int count = 0;
-        foreach (SphereCollider s in Physics.Spheres())
-        {
-            if (count < results.Length && ((1 << s.gameObject.layer) & layerMask) != 0 && Physics.Hit(ray, s, maxDistance, out RaycastHit hit))
-                results[count++] = hit;
-        }
+        foreach (RaycastHit hit in Physics.Hits(ray, maxDistance).Where(h => ((1 << h.collider.gameObject.layer) & layerMask) != 0).Take(results.Length))
+            results[count++] = hit;
         return count;
     }
 
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
     {
-        hitInfo = default;
-        foreach (SphereCollider s in Physics.Spheres())
-        {
-            if (Physics.Hit(ray, s, maxDistance, out RaycastHit hit) && (hitInfo.collider == null || hit.distance < hitInfo.distance))
-                hitInfo = hit;
-        }
+        hitInfo = Physics.Hits(ray, maxDistance).OrderBy(h => h.distance).FirstOrDefault();
         return hitInfo.collider != null;
     }
 
     public static Collider[] OverlapSphere(Vector3 position, float radius)
     {
-        return Physics.Spheres().FindAll(s => Vector3.Distance(s.transform.TransformPoint(s.center), position) <= s.radius + radius).ToArray();
+        return Physics.Spheres().Where(s => Vector3.Distance(s.transform.TransformPoint(s.center), position) <= s.radius + radius).ToArray();
     }
 
-    private static List<SphereCollider> Spheres()
+    private static IEnumerable<SphereCollider> Spheres() => Scene.Walk().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<SphereCollider>());
+
+    // A ray that starts inside a sphere does not hit it.
+    private static IEnumerable<RaycastHit> Hits(Ray ray, float maxDistance)
     {
-        var found = new List<SphereCollider>();
-        foreach (GameObject go in Scene.Walk())
+        foreach (SphereCollider s in Physics.Spheres())
         {
-            if (go.activeInHierarchy)
-                found.AddRange(go.components.FindAll(c => c is SphereCollider).ConvertAll(c => (SphereCollider)c));
+            Vector3 oc = ray.origin - s.transform.TransformPoint(s.center);
+            float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - s.radius * s.radius, t = -b - MathF.Sqrt(b * b - c);
+            if (c > 0 && t >= 0 && t <= maxDistance)
+                yield return new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = s };
         }
-        return found;
-    }
-
-    // A ray that starts inside the sphere does not hit it.
-    private static bool Hit(Ray ray, SphereCollider s, float maxDistance, out RaycastHit hit)
-    {
-        Vector3 oc = ray.origin - s.transform.TransformPoint(s.center);
-        float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - s.radius * s.radius, t = -b - MathF.Sqrt(b * b - c);
-        hit = new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = s };
-        return c > 0 && b * b - c >= 0 && t >= 0 && t <= maxDistance;
     }
 }

@@ -1,6 +1,7 @@
-// Stand-in for Unity's player loop and scene: lifecycle messages by reflection, frames, scene reset (written for this project; not Unity's code).
+// Stand-in for Unity's player loop, scene and lifecycle messages (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine.Rendering;
@@ -13,26 +14,21 @@ public static class PlayerLoop
 {
     public static void RunFrame()
     {
-        for (List<Behaviour> due = PlayerLoop.Live(b => !b.started); due.Count > 0; due = PlayerLoop.Live(b => !b.started))
+        for (List<Behaviour> due; (due = PlayerLoop.Live(x => !x.started)).Count > 0;)
         {
-            foreach (Behaviour b in due)
+            // Each is checked again when its turn comes, as are the snapshot's behaviours in Update.
+            foreach (Behaviour b in due.Where(x => !x.started && PlayerLoop.IsLive(x)))
             {
-                if (!b.started && PlayerLoop.IsLive(b))
-                {
-                    b.started = true;
-                    Scene.Send(b, "Start");
-                }
+                b.started = true;
+                Scene.Send(b, "Start");
             }
         }
-        foreach (Behaviour b in PlayerLoop.Live(b => b.started))
+        foreach (Behaviour b in PlayerLoop.Live(x => x.started).Where(PlayerLoop.IsLive))
+            Scene.Send(b, "Update");
+        foreach (Camera camera in PlayerLoop.Live(x => x is Camera).Cast<Camera>())
         {
-            if (PlayerLoop.IsLive(b))
-                Scene.Send(b, "Update");
-        }
-        foreach (Behaviour b in PlayerLoop.Live(b => b is Camera))
-        {
-            RenderPipelineManager.BeginCamera((Camera)b);
-            ((Camera)b).GetUniversalAdditionalCameraData().scriptableRenderer.Render((Camera)b);
+            RenderPipelineManager.BeginCamera(camera);
+            camera.GetUniversalAdditionalCameraData().scriptableRenderer.Render(camera);
         }
         Input.keysDown.Clear();
     }
@@ -46,31 +42,19 @@ public static class PlayerLoop
 
     private static bool IsLive(Behaviour b) => !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
 
-    private static List<Behaviour> Live(Predicate<Behaviour> filter)
-    {
-        var found = new List<Behaviour>();
-        foreach (GameObject go in Scene.Walk())
-        {
-            foreach (Component c in go.components)
-            {
-                if (c is Behaviour b && PlayerLoop.IsLive(b) && filter(b))
-                    found.Add(b);
-            }
-        }
-        return found;
-    }
+    private static List<Behaviour> Live(Func<Behaviour, bool> filter) => Scene.Walk().SelectMany(go => go.components.OfType<Behaviour>()).Where(b => PlayerLoop.IsLive(b) && filter(b)).ToList();
 }
 
 internal static class Scene
 {
     internal const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-    internal static readonly List<GameObject> roots = new List<GameObject>();
-    private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+    internal static readonly List<GameObject> roots = new();
+    private static readonly Dictionary<(Type, string), MethodInfo> messages = new();
 
     // Scene objects depth-first from the roots in creation order.
     internal static List<GameObject> Walk(List<GameObject> found = null, List<Transform> level = null)
     {
-        found ??= new List<GameObject>();
+        found ??= new();
         foreach (Transform t in level ?? Scene.roots.ConvertAll(root => root.transform))
         {
             found.Add(t.gameObject);

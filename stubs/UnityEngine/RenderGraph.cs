@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rendering.RenderGraphModule: passes recorded as data plus render function (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Rendering.RenderGraphModule (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 
@@ -26,7 +26,7 @@ public interface IRasterRenderGraphBuilder : IDisposable
 
 public class RenderGraph
 {
-    internal readonly List<Action<RasterGraphContext>> passes = new List<Action<RasterGraphContext>>();
+    internal readonly List<Action<RasterGraphContext>> passes = new();
 
     public IRasterRenderGraphBuilder AddRasterRenderPass<PassData>(string passName, out PassData passData) where PassData : class, new()
     {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rendering types that PipeVision.cs calls, recording what is drawn (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Rendering, as PipeVision.cs calls it (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 
@@ -20,7 +20,7 @@ public static class RenderPipelineManager
 
 public class ContextContainer
 {
-    internal readonly List<object> items = new List<object>();
+    internal readonly List<object> items = new();
 
     public T Get<T>() where T : class => this.items.Find(item => item is T) as T;
 }
@@ -28,7 +28,7 @@ public class ContextContainer
 public class RasterCommandBuffer
 {
     public Color? clearColor;
-    public readonly List<(Mesh mesh, Matrix4x4 matrix, Material material)> drawnMeshes = new List<(Mesh mesh, Matrix4x4 matrix, Material material)>();
+    public readonly List<(Mesh mesh, Matrix4x4 matrix, Material material)> drawnMeshes = new();
 
     public void ClearRenderTarget(RTClearFlags clearFlags, Color backgroundColor, float depth, uint stencil)
     {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Resources: plain-text prefabs, one component type name a line (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Resources, loading plain-text prefabs (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +8,7 @@ namespace UnityEngine;
 
 public static class Resources
 {
-    private static readonly Dictionary<string, GameObject> cache = new Dictionary<string, GameObject>();
+    private static readonly Dictionary<string, GameObject> cache = new();
 
     public static T Load<T>(string path) where T : Object
     {

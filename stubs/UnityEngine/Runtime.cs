@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Debug, Input, KeyCode, SerializeField and Serialization.FormerlySerializedAs (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Debug, Input, KeyCode and serialization attributes (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +19,7 @@ namespace UnityEngine
     public static class Input
     {
         // Stand-in only: the host fills it before a frame; PlayerLoop.RunFrame clears it at the frame's end.
-        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        public static readonly HashSet<KeyCode> keysDown = new();
 
         public static bool GetKeyDown(KeyCode key) => Input.keysDown.Contains(key);
     }

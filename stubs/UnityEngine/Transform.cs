@@ -5,8 +5,7 @@ namespace UnityEngine;
 
 public class Transform : Component
 {
-    private Transform parentTransform;
-    internal readonly List<Transform> children = new List<Transform>();
+    internal readonly List<Transform> children = new();
 
     internal Transform(GameObject owner)
     {
@@ -19,26 +18,26 @@ public class Transform : Component
 
     public Vector3 localScale { get; set; } = Vector3.one;
 
-    public Transform parent => this.parentTransform;
+    public Transform parent { get; private set; }
 
     public int childCount => this.children.Count;
 
     public Vector3 position
     {
-        get { return this.parent == null ? this.localPosition : this.parent.TransformPoint(this.localPosition); }
-        set { this.localPosition = this.parent == null ? value : Transform.Divide(Transform.Inverse(this.parent.rotation) * (value - this.parent.position), this.parent.LossyScale); }
+        get => this.parent == null ? this.localPosition : this.parent.TransformPoint(this.localPosition);
+        set => this.localPosition = this.parent == null ? value : Transform.Divide(Transform.Inverse(this.parent.rotation) * (value - this.parent.position), this.parent.LossyScale);
     }
 
     public Quaternion rotation
     {
-        get { return this.parent == null ? this.localRotation : this.parent.rotation * this.localRotation; }
-        set { this.localRotation = this.parent == null ? value : Transform.Inverse(this.parent.rotation) * value; }
+        get => this.parent == null ? this.localRotation : this.parent.rotation * this.localRotation;
+        set => this.localRotation = this.parent == null ? value : Transform.Inverse(this.parent.rotation) * value;
     }
 
     public Vector3 eulerAngles
     {
-        get { return this.rotation.eulerAngles; }
-        set { this.rotation = Quaternion.Euler(value); }
+        get => this.rotation.eulerAngles;
+        set => this.rotation = Quaternion.Euler(value);
     }
 
     public Vector3 forward => this.rotation * Vector3.forward;
@@ -57,7 +56,7 @@ public class Transform : Component
 
     public void SetParent(Transform parent, bool worldPositionStays)
     {
-        if (parent == this.parentTransform)
+        if (parent == this.parent)
             return;
         Vector3 position = this.position, scale = this.LossyScale;
         Quaternion rotation = this.rotation;
@@ -78,7 +77,7 @@ public class Transform : Component
     // A null parent makes the object a scene root.
     internal void Attach(Transform parent)
     {
-        this.parentTransform = parent;
+        this.parent = parent;
         if (parent != null)
             parent.children.Add(this);
         else
@@ -88,11 +87,11 @@ public class Transform : Component
 
     internal void Detach()
     {
-        if (this.parentTransform != null)
-            this.parentTransform.children.Remove(this);
+        if (this.parent != null)
+            this.parent.children.Remove(this);
         else
             Scene.roots.Remove(this.gameObject);
-        this.parentTransform = null;
+        this.parent = null;
         this.gameObject.sceneRoot = false;
     }
 

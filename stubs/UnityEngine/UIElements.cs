@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UIElements: VisualElement, Label, UIDocument (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.UIElements (written for this project; not Unity's code).
 using System.Collections.Generic;
 
 namespace UnityEngine.UIElements;
@@ -13,8 +13,8 @@ public class IStyle
 
 public class VisualElement
 {
-    private readonly List<VisualElement> children = new List<VisualElement>();
-    private readonly List<string> classes = new List<string>();
+    private readonly List<VisualElement> children = new();
+    private readonly List<string> classes = new();
 
     public string name { get; set; }
 

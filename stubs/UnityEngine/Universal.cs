@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rendering.Universal (URP) pass and renderer types (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Rendering.Universal (written for this project; not Unity's code).
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine.Rendering.RenderGraphModule;
@@ -28,7 +28,7 @@ public class UniversalResourceData
 
 public class ScriptableRenderer
 {
-    private readonly List<ScriptableRenderPass> queue = new List<ScriptableRenderPass>();
+    private readonly List<ScriptableRenderPass> queue = new();
 
     // What the last render of the camera drew.
     public RasterCommandBuffer lastFrame { get; private set; }
@@ -58,7 +58,7 @@ public class UniversalAdditionalCameraData
 
 public static class CameraExtensions
 {
-    private static readonly ConditionalWeakTable<Camera, UniversalAdditionalCameraData> data = new ConditionalWeakTable<Camera, UniversalAdditionalCameraData>();
+    private static readonly ConditionalWeakTable<Camera, UniversalAdditionalCameraData> data = new();
 
     // One per camera, kept with it.
     public static UniversalAdditionalCameraData GetUniversalAdditionalCameraData(this Camera camera) => CameraExtensions.data.GetValue(camera, c => new UniversalAdditionalCameraData());
