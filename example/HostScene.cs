@@ -44,7 +44,9 @@ public static class HostScene
     private static GameObject levelPrefab()
     {
         GameObject level = GameObject.CreatePrefab("Level");
-        child(level, "Placement Trigger", new Vector3(-3, 1.5f, 2)).AddComponent<PlacementModeTrigger>().whatToPlace = PropPrototypeId.BioVat;
+        GameObject trigger = child(level, "Placement Trigger", new Vector3(-3, 1.5f, 2));
+        trigger.AddComponent<SphereCollider>();
+        trigger.AddComponent<PlacementModeTrigger>().whatToPlace = PropPrototypeId.BioVat;
         GameObject dynamicObjects = child(level, "Dynamic Objects", Vector3.zero);
         prop<CollectableGreenSlateBehavior>(dynamicObjects, 2).editorOnly_amount = 2;
         JunkObjectBehavior junk = prop<JunkObjectBehavior>(dynamicObjects, 3);

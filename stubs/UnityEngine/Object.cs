@@ -98,7 +98,7 @@ public class Object
         return copy;
     }
 
-    // Every instance field of a copy: references into the original hierarchy point at their copies; arrays and List<> are new.
+    // In a copy, references into the original hierarchy point at their copies; arrays and List<> are new ones.
     private static void Remap(Component c, Dictionary<Object, Object> map)
     {
         for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
@@ -106,18 +106,11 @@ public class Object
             foreach (FieldInfo f in t.GetFields(Scene.Declared))
             {
                 object v = f.GetValue(c);
-                if (v is Array a && a.Rank == 1)
+                if (v is Array { Rank: 1 } || v != null && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    var n = (Array)a.Clone();
-                    for (int i = 0; !a.GetType().GetElementType().IsValueType && i < n.Length; i++)
-                        n.SetValue(Object.Map(n.GetValue(i), map), i);
-                    f.SetValue(c, n);
-                }
-                else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    var n = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (object item in list)
-                        n.Add(Object.Map(item, map));
+                    var n = (IList)(v is Array a ? a.Clone() : Activator.CreateInstance(v.GetType(), v));
+                    for (int i = 0; i < n.Count; i++)
+                        n[i] = Object.Map(n[i], map);
                     f.SetValue(c, n);
                 }
                 else if (v is Object)

@@ -16,7 +16,6 @@ public static class PlayerLoop
     {
         for (List<Behaviour> due; (due = PlayerLoop.Live(x => !x.started)).Count > 0;)
         {
-            // Each is checked again when its turn comes, as are the snapshot's behaviours in Update.
             foreach (Behaviour b in due.Where(x => !x.started && PlayerLoop.IsLive(x)))
             {
                 b.started = true;
@@ -63,7 +62,7 @@ internal static class Scene
         return found;
     }
 
-    // The activation pass, object by object depth-first: Awake (once) then OnEnable, or OnDisable for what stopped being live.
+    // The activation pass: depth-first, Awake (once) then OnEnable, or OnDisable for what stopped being live.
     internal static void Refresh(GameObject go)
     {
         foreach (Component c in go.components.ToArray())
@@ -86,7 +85,7 @@ internal static class Scene
         }
     }
 
-    // The first parameterless declaration walking up from the most derived type; invoked virtually.
+    // The first parameterless declaration up from the most derived type.
     internal static void Send(Component c, string message)
     {
         if (!Scene.messages.TryGetValue((c.GetType(), message), out MethodInfo method))
@@ -105,7 +104,7 @@ internal static class Scene
         }
     }
 
-    // As Unity's serializer leaves them: null public or [SerializeField] arrays and List<> become empty ones.
+    // As Unity's serializer leaves them: null serialized arrays and List<> become empty.
     internal static void FillCollections(Component c)
     {
         for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)

@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        // Stand-in only: the host fills it before a frame; PlayerLoop.RunFrame clears it at the frame's end.
+        // Stand-in only: filled by the host, cleared at the frame's end.
         public static readonly HashSet<KeyCode> keysDown = new();
 
         public static bool GetKeyDown(KeyCode key) => Input.keysDown.Contains(key);
