@@ -16,11 +16,14 @@ public unsafe class PipeTests
         return prop;
     }
 
-    private static GameObject sphereMesh(IntermediatePipeSphereBehaviour sphere)
+    // An intermediate sphere with its mesh, as its prefab has it
+    private static IntermediatePipeSphereBehaviour sphereWithMesh(float z, float x, out GameObject mesh)
     {
-        GameObject mesh = child(sphere, "Mesh");
+        IntermediatePipeSphereBehaviour sphere = place<IntermediatePipeSphereBehaviour>(z, x);
+        mesh = child(sphere, "Mesh");
         typeof(IntermediatePipeSphereBehaviour).GetField("sphereMesh", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sphere, mesh);
-        return mesh;
+        frames();
+        return sphere;
     }
 
     [Fact]
@@ -53,10 +56,8 @@ public unsafe class PipeTests
         wall.transform.position = new Vector3(0, 1.5f, -60);
         wall.AddComponent<SphereCollider>().radius = 58;
         BioVatBehaviour a = registered<BioVatBehaviour>(5, 3), b = registered<BioVatBehaviour>(5, -3), c = registered<BioVatBehaviour>(8, 3);
-        IntermediatePipeSphereBehaviour sphere = registered<IntermediatePipeSphereBehaviour>(8, -3);
-        sphereMesh(sphere);
         connect(a, b);
-        connect(c, sphere);
+        connect(c, sphereWithMesh(8, -3, out _));
         frames(1, KeyCode.Tab);
         FirstPersonController player = SystemHolder.instance.playerObject.GetComponent<FirstPersonController>();
         Assert.True(Object.FindFirstObjectByType<PipeVision>().enabled && player.noclip);
@@ -80,8 +81,7 @@ public unsafe class PipeTests
     public void IntermediateSphereShowsOnceAllItsPointsAreConnected()
     {
         start();
-        IntermediatePipeSphereBehaviour sphere = registered<IntermediatePipeSphereBehaviour>(5, 3);
-        GameObject mesh = sphereMesh(sphere);
+        IntermediatePipeSphereBehaviour sphere = sphereWithMesh(5, 3, out GameObject mesh);
         Assert.Equal(0.25f, sphere.GetComponent<SphereCollider>().radius);
         connect(registered<BioVatBehaviour>(5, 5), sphere);
         frames(6);

@@ -1,12 +1,10 @@
-// Stand-in for Unity's UnityEngine.Component and its kin: Behaviour, MonoBehaviour, Collider, Camera, Mesh... (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Component, Behaviour and their kin (written for this project; not Unity's code).
 namespace UnityEngine;
 
 public class Component : Object
 {
     internal bool awoken;
-
     public GameObject gameObject { get; internal set; }
-
     public Transform transform => this.gameObject.transform;
 
     public override string name
@@ -16,11 +14,8 @@ public class Component : Object
     }
 
     public T GetComponent<T>() => this.gameObject.GetComponent<T>();
-
     public T GetComponentInChildren<T>() => this.gameObject.GetComponentInChildren<T>();
-
     public T[] GetComponentsInChildren<T>() => this.gameObject.GetComponentsInChildren<T>();
-
     public T GetComponentInParent<T>() => this.gameObject.GetComponentInParent<T>();
 }
 
@@ -52,7 +47,6 @@ public class Collider : Component
 public class SphereCollider : Collider
 {
     public Vector3 center { get; set; }
-
     public float radius { get; set; } = 0.5f;
 }
 
@@ -68,7 +62,6 @@ public class MeshFilter : Component
 public class Mesh : Object
 {
     public Vector3[] vertices { get; set; }
-
     public Color[] colors { get; set; }
 }
 

@@ -27,15 +27,10 @@ public class GameObject : Object
             this.transform.Attach(null);
     }
 
-    // Stand-in only: a root object outside the scene (a prefab asset).
     public static GameObject CreatePrefab(string name) => new GameObject(name, false);
-
     public Transform transform { get; }
-
     public bool activeSelf { get; internal set; } = true;
-
     public bool activeInHierarchy => !this.destroyed && this.activeSelf && (this.transform.parent == null ? this.sceneRoot : this.transform.parent.gameObject.activeInHierarchy);
-
     public int layer { get; set; }
 
     public void SetActive(bool value)
@@ -60,7 +55,6 @@ public class GameObject : Object
     }
 
     public T GetComponent<T>() => this.components.OfType<T>().FirstOrDefault();
-
     public T GetComponentInChildren<T>() => this.GetComponentsInChildren<T>().FirstOrDefault();
 
     // Self, then descendants depth-first, skipping those whose activeSelf is false.

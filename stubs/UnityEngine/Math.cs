@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine maths: Vector3, Quaternion, Matrix4x4, Color, Ray... (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine maths types (written for this project; not Unity's code).
 using System;
 using System.Globalization;
 
@@ -24,9 +24,7 @@ public struct Vector3
     public float sqrMagnitude => this.x * this.x + this.y * this.y + this.z * this.z;
     public float magnitude => MathF.Sqrt(this.sqrMagnitude);
     public Vector3 normalized => this.magnitude > 1e-5f ? this / this.magnitude : Vector3.zero;
-
     public void Normalize() => this = this.normalized;
-
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
@@ -39,19 +37,15 @@ public struct Vector3
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
     public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", this.x, this.y, this.z);
 }
 
 public struct Quaternion
 {
     private const float Deg = 180f / MathF.PI;
-
     public float x, y, z, w;
-
     public static Quaternion identity => new Quaternion { w = 1 };
 
-    // Degrees in [0, 360) for the order q = qY * qX * qZ.
     public Vector3 eulerAngles => Quaternion.Wrap(new Vector3(
         MathF.Asin(Math.Clamp(2 * (this.w * this.x - this.y * this.z), -1f, 1f)),
         MathF.Atan2(2 * (this.x * this.z + this.w * this.y), 1 - 2 * (this.x * this.x + this.y * this.y)),
@@ -91,9 +85,7 @@ public struct Quaternion
 public unsafe struct Matrix4x4
 {
     private fixed float m[16];
-
     public static Matrix4x4 identity => Matrix4x4.Rows(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0);
-
     public static Matrix4x4 Translate(Vector3 v) => Matrix4x4.Rows(1, 0, 0, v.x, 0, 1, 0, v.y, 0, 0, 1, v.z);
 
     public static Matrix4x4 Rotate(Quaternion q)

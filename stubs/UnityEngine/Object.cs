@@ -15,15 +15,10 @@ public class Object
     private static readonly MethodInfo cloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
     internal int id = ++Object.lastId;
     internal bool destroyed;
-
     public virtual string name { get; set; }
-
     public int GetInstanceID() => this.id;
-
     public static T Instantiate<T>(T original) where T : Object => Object.Copy(original, null, true);
-
     public static T Instantiate<T>(T original, Transform parent) where T : Object => Object.Copy(original, parent, false);
-
     public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Object.Copy(original, parent, worldPositionStays);
 
     public static void Destroy(Object obj)
@@ -43,7 +38,6 @@ public class Object
     }
 
     public static void DestroyImmediate(Object obj) => Object.Destroy(obj);
-
     public static T FindFirstObjectByType<T>() where T : Object => Object.FindFirstObjectByType<T>(FindObjectsInactive.Exclude);
 
     public static T FindFirstObjectByType<T>(FindObjectsInactive findObjectsInactive) where T : Object

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Physics, over the scene's SphereColliders (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Physics (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 using System.Linq;

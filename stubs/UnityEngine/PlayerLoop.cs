@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop, scene and lifecycle messages (written for this project; not Unity's code).
+// Stand-in for Unity's player loop and scene (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,7 +40,6 @@ public static class PlayerLoop
     }
 
     private static bool IsLive(Behaviour b) => !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
-
     private static List<Behaviour> Live(Func<Behaviour, bool> filter) => Scene.Walk().SelectMany(go => go.components.OfType<Behaviour>()).Where(b => PlayerLoop.IsLive(b) && filter(b)).ToList();
 }
 
@@ -50,7 +49,6 @@ internal static class Scene
     internal static readonly List<GameObject> roots = new();
     private static readonly Dictionary<(Type, string), MethodInfo> messages = new();
 
-    // Scene objects depth-first from the roots in creation order.
     internal static List<GameObject> Walk(List<GameObject> found = null, List<Transform> level = null)
     {
         found ??= new();

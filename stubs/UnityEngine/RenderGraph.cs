@@ -18,9 +18,7 @@ public class RasterGraphContext
 public interface IRasterRenderGraphBuilder : IDisposable
 {
     void SetRenderAttachment(TextureHandle tex, int index);
-
     void SetRenderAttachmentDepth(TextureHandle tex);
-
     void SetRenderFunc<PassData>(BaseRenderFunc<PassData, RasterGraphContext> renderFunc) where PassData : class, new();
 }
 
@@ -59,7 +57,6 @@ public class RenderGraph
             this.func = context => renderFunc((PassData)this.data, context);
         }
 
-        // Disposing the builder records the pass in the graph.
         public void Dispose()
         {
             if (this.func != null)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rendering, as PipeVision.cs calls it (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Rendering (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 
@@ -14,14 +14,12 @@ public enum RTClearFlags { None = 0, Color = 1, Depth = 2, All = 3 }
 public static class RenderPipelineManager
 {
     public static event Action<ScriptableRenderContext, Camera> beginCameraRendering;
-
     internal static void BeginCamera(Camera camera) => RenderPipelineManager.beginCameraRendering?.Invoke(new ScriptableRenderContext(), camera);
 }
 
 public class ContextContainer
 {
     internal readonly List<object> items = new();
-
     public T Get<T>() where T : class => this.items.Find(item => item is T) as T;
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Resources, loading plain-text prefabs (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Resources (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 using System.IO;

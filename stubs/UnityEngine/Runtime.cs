@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Debug, Input, KeyCode and serialization attributes (written for this project; not Unity's code).
+// Stand-in for Unity's UnityEngine.Debug, Input and attributes (written for this project; not Unity's code).
 using System;
 using System.Collections.Generic;
 

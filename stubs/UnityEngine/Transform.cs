@@ -13,13 +13,9 @@ public class Transform : Component
     }
 
     public Vector3 localPosition { get; set; }
-
     public Quaternion localRotation { get; set; } = Quaternion.identity;
-
     public Vector3 localScale { get; set; } = Vector3.one;
-
     public Transform parent { get; private set; }
-
     public int childCount => this.children.Count;
 
     public Vector3 position
@@ -41,17 +37,11 @@ public class Transform : Component
     }
 
     public Vector3 forward => this.rotation * Vector3.forward;
-
     internal Vector3 LossyScale => this.parent == null ? this.localScale : Vector3.Scale(this.parent.LossyScale, this.localScale);
-
     public Transform GetChild(int index) => this.children[index];
-
     public Transform Find(string name) => this.children.Find(child => child.gameObject.name == name);
-
     public Vector3 TransformPoint(Vector3 position) => this.position + this.rotation * Vector3.Scale(this.LossyScale, position);
-
     public void LookAt(Vector3 worldPosition) => this.rotation = Quaternion.LookRotation(worldPosition - this.position);
-
     public void SetParent(Transform parent) => this.SetParent(parent, true);
 
     public void SetParent(Transform parent, bool worldPositionStays)
@@ -74,7 +64,6 @@ public class Transform : Component
         this.localScale = this.parent == null ? scale : Transform.Divide(scale, this.parent.LossyScale);
     }
 
-    // A null parent makes the object a scene root.
     internal void Attach(Transform parent)
     {
         this.parent = parent;
@@ -96,6 +85,5 @@ public class Transform : Component
     }
 
     private static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
-
     private static Quaternion Inverse(Quaternion q) => new Quaternion { x = -q.x, y = -q.y, z = -q.z, w = q.w };
 }

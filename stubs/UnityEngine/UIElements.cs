@@ -15,11 +15,8 @@ public class VisualElement
 {
     private readonly List<VisualElement> children = new();
     private readonly List<string> classes = new();
-
     public string name { get; set; }
-
     public VisualElement parent { get; private set; }
-
     public IStyle style { get; } = new IStyle();
 
     public void Add(VisualElement child)
@@ -37,7 +34,6 @@ public class VisualElement
 
     public IEnumerable<VisualElement> Children() => this.children;
 
-    // First match depth-first over this element and its descendants.
     public T Q<T>(string name = null) where T : VisualElement
     {
         if (this is T match && (name == null || this.name == name))
@@ -58,7 +54,6 @@ public class VisualElement
     }
 
     public void RemoveFromClassList(string className) => this.classes.Remove(className);
-
     public bool ClassListContains(string className) => this.classes.Contains(className);
 }
 

@@ -5,7 +5,7 @@ using UnityEngine.Rendering.RenderGraphModule;
 
 namespace UnityEngine.Rendering.Universal;
 
-public enum RenderPassEvent { BeforeRendering = 0, BeforeRenderingOpaques = 250, AfterRenderingTransparents = 550, AfterRendering = 1000 }
+public enum RenderPassEvent { BeforeRendering = 0, AfterRendering = 1000 }
 
 public abstract class ScriptableRenderPass
 {
@@ -29,10 +29,7 @@ public class UniversalResourceData
 public class ScriptableRenderer
 {
     private readonly List<ScriptableRenderPass> queue = new();
-
-    // What the last render of the camera drew.
     public RasterCommandBuffer lastFrame { get; private set; }
-
     public void EnqueuePass(ScriptableRenderPass pass) => this.queue.Add(pass);
 
     internal void Render(Camera camera)
@@ -59,7 +56,5 @@ public class UniversalAdditionalCameraData
 public static class CameraExtensions
 {
     private static readonly ConditionalWeakTable<Camera, UniversalAdditionalCameraData> data = new();
-
-    // One per camera, kept with it.
     public static UniversalAdditionalCameraData GetUniversalAdditionalCameraData(this Camera camera) => CameraExtensions.data.GetValue(camera, c => new UniversalAdditionalCameraData());
 }

@@ -39,31 +39,31 @@ public abstract class InteractionMode : MonoBehaviour
         {
             return;
         }
-        string text = "";
+        this.interactionLabel.text = "";
         Transform view = this.GetComponentInChildren<Camera>().transform;
-        if (Physics.Raycast(new Ray(view.position, view.forward), out RaycastHit hit, this.interactDistance))
+        if (!Physics.Raycast(new Ray(view.position, view.forward), out RaycastHit hit, this.interactDistance))
         {
-            IInteractable interactable = hit.collider.GetComponent<IInteractable>();
-            IDisintegrate disintegrate = hit.collider.GetComponent<IDisintegrate>();
-            if (interactable != null)
+            return;
+        }
+        IInteractable interactable = hit.collider.GetComponent<IInteractable>();
+        IDisintegrate disintegrate = hit.collider.GetComponent<IDisintegrate>();
+        if (interactable != null)
+        {
+            interactable.GetPrimaryVerb(out string verb, out bool actionEnabled, out string errorMessage);
+            this.interactionLabel.text = actionEnabled ? verb : errorMessage;
+            if (Input.GetKeyDown(KeyCode.E) && actionEnabled && interactable.IsInteractable(this))
             {
-                interactable.GetPrimaryVerb(out string verb, out bool actionEnabled, out string errorMessage);
-                text = actionEnabled ? verb : errorMessage;
-                if (Input.GetKeyDown(KeyCode.E) && actionEnabled && interactable.IsInteractable(this))
-                {
-                    interactable.Interact(this);
-                }
-            }
-            else if (disintegrate != null)
-            {
-                bool canBeDisintegrated = disintegrate.CanBeDisintegrated(this);
-                text = canBeDisintegrated ? "Disintegrate" : "Requires 1x " + InventoryItemPrototypes.instance[disintegrate.GetCost(this)].name;
-                if (Input.GetKeyDown(KeyCode.E) && canBeDisintegrated)
-                {
-                    disintegrate.Disintegrate(this);
-                }
+                interactable.Interact(this);
             }
         }
-        this.interactionLabel.text = text;
+        else if (disintegrate != null)
+        {
+            bool canBeDisintegrated = disintegrate.CanBeDisintegrated(this);
+            this.interactionLabel.text = canBeDisintegrated ? "Disintegrate" : "Requires 1x " + InventoryItemPrototypes.instance[disintegrate.GetCost(this)].name;
+            if (Input.GetKeyDown(KeyCode.E) && canBeDisintegrated)
+            {
+                disintegrate.Disintegrate(this);
+            }
+        }
     }
 }
