@@ -32,6 +32,8 @@ public unsafe class PlayTests
         Assert.False(plain.activeSelf);
         Assert.True(powerCell.activeSelf);
         Assert.Equal("Take Power Cell", hud);
+        frames(1, KeyCode.Tab);
+        Assert.Equal("Take Power Cell | Power Cell", hud);
     }
 
     [Fact]
