@@ -36,10 +36,13 @@ public class PlayerHudController : MonoBehaviour
     private void Update()
     {
         TooltipProvider provider = null;
-        Transform view = SystemHolder.instance.playerObject.GetComponentInChildren<Camera>().transform;
-        if (this.showTooltips && Physics.Raycast(new Ray(view.position, view.forward), out RaycastHit hit, this.tooltipDistance))
+        if (this.showTooltips)
         {
-            provider = hit.collider.GetComponent<TooltipProvider>();
+            Transform view = SystemHolder.instance.playerObject.GetComponentInChildren<Camera>().transform;
+            if (Physics.Raycast(new Ray(view.position, view.forward), out RaycastHit hit, this.tooltipDistance))
+            {
+                provider = hit.collider.GetComponent<TooltipProvider>();
+            }
         }
         if (provider != this.tooltipProvider)
         {
