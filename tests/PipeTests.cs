@@ -59,6 +59,7 @@ public unsafe class PipeTests
         connect(a, b);
         connect(c, sphereWithMesh(8, -3, out _));
         frames(1, KeyCode.Tab);
+        frames(2);
         FirstPersonController player = SystemHolder.instance.playerObject.GetComponent<FirstPersonController>();
         Assert.True(Object.FindFirstObjectByType<PipeVision>().enabled && player.noclip);
         Assert.True(Object.FindFirstObjectByType<PlayerHudController>().rootVisualElement.ClassListContains("pipevision"));
