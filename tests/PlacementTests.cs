@@ -17,7 +17,11 @@ public class PlacementTests
         Assert.Equal("Start Placing | Bio Vat | Cost: 1 Obtainium | Requires: Base", hud);
         Assert.Equal((0, 1), (locked.lastState, trigger.lastState));
         Assert.True(locked.lockedObject.activeSelf);
+        PropPrototypes.instance[PropPrototypeId.BioVat].craftCost = 2;
         world.data.inventory.add(InventoryItemPrototypeId.Obtainium, 1);
+        frames(1);
+        Assert.Equal(1, trigger.lastState);
+        PropPrototypes.instance[PropPrototypeId.BioVat].craftCost = 1;
         frames(1, KeyCode.E);
         ObjectPlacerInteraction placer = Object.FindFirstObjectByType<ObjectPlacerInteraction>();
         Assert.Equal(2, trigger.lastState);
@@ -38,6 +42,7 @@ public class PlacementTests
         Assert.Equal(line.end.position, line.GetPlacementPosition(new Vector3(15, 0, 0)));
         Assert.True(line.CanNeededBePlacedHere(PlacementTargetProvider.PlacementTypes.Pipes));
         Assert.False(line.CanNeededBePlacedHere(PlacementTargetProvider.PlacementTypes.Buildings));
+        Assert.Equal(Vector3.up, line.GetPlacementNormal(new Vector3(4, 3, 1)));
     }
 
     [Fact]

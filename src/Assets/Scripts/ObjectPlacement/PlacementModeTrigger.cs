@@ -52,7 +52,7 @@ public class PlacementModeTrigger : MonoBehaviour, IInteractable, TooltipProvide
     {
         World world = SystemHolder.instance.world;
         InventoryItemPrototypeId sec = InventoryItemPrototypeId.Obtainium;
-        int cost = InventoryItemPrototypes.instance[sec].recipe.cost;
+        int cost = PropPrototypes.instance[whatToPlace].craftCost;
 
         int newState;
         if (!world.data.researchData.getUnlocked(enablingResearch))

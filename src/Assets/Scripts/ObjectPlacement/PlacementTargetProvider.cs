@@ -20,7 +20,7 @@ public class PlacementTargetProvider : MonoBehaviour
     }
 
     public virtual Vector3 GetPlacementNormal(Vector3 hitPoint){
-        return hitPoint;
+        return Vector3.up;
     }
 
     public bool CanNeededBePlacedHere(PlacementTypes needed) {
