@@ -119,9 +119,9 @@ public class PipeVisionRenderPass : ScriptableRenderPass
                 for (int nodeIndex = 0; nodeIndex < prop->nodeCount; nodeIndex++)
                 {
                     Node* node = prop->getNode(nodeIndex).p;
-                    for (int i3 = 0; i3 < node->connectionPointCount; i3++)
+                    for (int pointIndex = 0; pointIndex < node->connectionPointCount; pointIndex++)
                     {
-                        ConnectionPointHandle handle = node->getConnectionPoint(i3);
+                        ConnectionPointHandle handle = node->getConnectionPoint(pointIndex);
                         if (handle.p->connectedTo != null)
                         {
                             hasConnectionPoints = true;

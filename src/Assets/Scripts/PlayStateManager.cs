@@ -8,16 +8,16 @@ public class PlayStateManager : MonoBehaviour
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     private void Start()
     {
-        var syncer = GameObject.FindFirstObjectByType<InterSceneDataHolder>();
-        if (syncer.state == InterSceneDataHolder.GameState.MainMenu)
+        var dataHolder = GameObject.FindFirstObjectByType<InterSceneDataHolder>();
+        if (dataHolder.state == InterSceneDataHolder.GameState.MainMenu)
         {
             SetupMainMenu();
         }
-        if (syncer.state == InterSceneDataHolder.GameState.Local)
+        if (dataHolder.state == InterSceneDataHolder.GameState.Local)
         {
             SetupPlayMode();
         }
-        if (syncer.state == InterSceneDataHolder.GameState.LocalLoad || syncer.state == InterSceneDataHolder.GameState.Join)
+        if (dataHolder.state == InterSceneDataHolder.GameState.LocalLoad || dataHolder.state == InterSceneDataHolder.GameState.Join)
         {
             SetupLoadOrJoinMode();
         }

@@ -51,7 +51,7 @@ public class PlacementModeTrigger : MonoBehaviour, IInteractable, TooltipProvide
     private void Update()
     {
         World world = SystemHolder.instance.world;
-        InventoryItemPrototypeId sec = InventoryItemPrototypeId.Obtainium;
+        InventoryItemPrototypeId costItem = InventoryItemPrototypeId.Obtainium;
         int cost = PropPrototypes.instance[whatToPlace].craftCost;
 
         int newState;
@@ -59,7 +59,7 @@ public class PlacementModeTrigger : MonoBehaviour, IInteractable, TooltipProvide
         {
             newState = 0;
         }
-        else if (world.data.inventory.getCount(sec) < cost)
+        else if (world.data.inventory.getCount(costItem) < cost)
         {
             newState = 1;
         }

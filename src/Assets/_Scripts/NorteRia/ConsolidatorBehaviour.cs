@@ -75,21 +75,21 @@ public class ConsolidatorBehaviour : PropBehaviour, IAmMovable, TooltipProvider
 
         var world = SystemHolder.instance.world;
         var p = this.propHandle.p;
-        var itemsInside = p->data.itemMaker.connectionCount;
+        var connectedCount = p->data.itemMaker.connectionCount;
         var capacityUsed = p->data.itemMaker.storedCount;
-        var mouse = p->data.itemMaker.maxStored;
-        var isMaking = capacityUsed < mouse && itemsInside > 0;
+        var capacity = p->data.itemMaker.maxStored;
+        var isMaking = capacityUsed < capacity && connectedCount > 0;
 
-        tooltip.Q<Label>("count").text = $"Connected: {itemsInside} / {p->nodeCount}";
+        tooltip.Q<Label>("count").text = $"Connected: {connectedCount} / {p->nodeCount}";
         tooltip.Q<Label>("stored").text = $"Stored: {p->data.itemMaker.storedCount} / {p->data.itemMaker.maxStored}";
 
         string fullText = "Time until full: Never";
 
-        if (itemsInside > 0)
+        if (connectedCount > 0)
         {
-            var capacityUntilFull = mouse - capacityUsed;
+            var capacityUntilFull = capacity - capacityUsed;
             var ticksUntilNextMake = (int)(p->data.itemMaker.nextMakeTick - world.data.currentTick);
-            var ticksPerMake = (int)(1800 / itemsInside * 0.8f);
+            var ticksPerMake = (int)(1800 / connectedCount * 0.8f);
             if (p->getUpgraded(0))
             {
                 ticksPerMake = (int)(ticksPerMake * 0.8f);

@@ -81,8 +81,8 @@ public abstract class DoorBehaviour : PropBehaviour, IInteractable
 
         if (this.sectorMaterials.Length > this.propHandle.p->data.door.sectorIndex)
         {
-            var sectorMatterers = this.GetComponentsInChildren<DoorSectorMaterialChanger>();
-            foreach (var sm in sectorMatterers)
+            var sectorMaterialChangers = this.GetComponentsInChildren<DoorSectorMaterialChanger>();
+            foreach (var sm in sectorMaterialChangers)
             {
                 sm.SetMaterial(sectorMaterials[this.propHandle.p->data.door.sectorIndex]);
             }

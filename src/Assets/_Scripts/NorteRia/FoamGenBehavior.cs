@@ -23,9 +23,9 @@ public class FoamGenBehavior : PropBehaviour, TooltipProvider
 
         var node = this.propHandle.p->getNode(0).p;
 
-        var satusEl = tooltip.Q<StatusElement>("satisfied");
-        satusEl.status = node->satisfied ? "Active" : "Inactive";
-        satusEl.SetCorrectness(node->satisfied);
+        var statusEl = tooltip.Q<StatusElement>("satisfied");
+        statusEl.status = node->satisfied ? "Active" : "Inactive";
+        statusEl.SetCorrectness(node->satisfied);
 
     }
 

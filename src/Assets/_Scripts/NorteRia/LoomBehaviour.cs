@@ -28,9 +28,9 @@ public class LoomBehaviour : PropBehaviour, IAmMovable, TooltipProvider
 
         var node = this.propHandle.p->getNode(0).p;
 
-        var satusEl = tooltip.Q<StatusElement>("satisfied");
-        satusEl.status = node->satisfied ? "Active" : "Inactive";
-        satusEl.SetCorrectness(node->satisfied);
+        var statusEl = tooltip.Q<StatusElement>("satisfied");
+        statusEl.status = node->satisfied ? "Active" : "Inactive";
+        statusEl.SetCorrectness(node->satisfied);
     }
 
     public GameObject GetGameObject()

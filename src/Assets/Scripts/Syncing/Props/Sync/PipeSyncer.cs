@@ -82,17 +82,17 @@ public class PipeSyncer
             }
         }
 
-        foreach (var ConnectionPair in world.directedConnections)
+        foreach (var connection in world.directedConnections)
         {
-            ConnectionPoint* aPoint = world.get(ConnectionPair.a);
-            ConnectionPoint* bPoint = world.get(ConnectionPair.b);
+            ConnectionPoint* aPoint = world.get(connection.a);
+            ConnectionPoint* bPoint = world.get(connection.b);
             float aSqrDistance = ((*aPoint).getPosition(world) - SystemHolder.instance.playerObject.transform.position).sqrMagnitude;
             float bSqrDistance = ((*bPoint).getPosition(world) - SystemHolder.instance.playerObject.transform.position).sqrMagnitude;
             float closestSqrDistance = Math.Min(aSqrDistance, bSqrDistance);
 
             if (closestSqrDistance <= 90.0f * 90.0f)
             {
-                var key = new PipeKey { connection = ConnectionPair, pipeType = (*aPoint).pipeType };
+                var key = new PipeKey { connection = connection, pipeType = (*aPoint).pipeType };
                 PipeBody pipeBody = null;
                 if (!liveObjects.TryGetValue(key, out pipeBody))
                 {
@@ -100,7 +100,7 @@ public class PipeSyncer
                     liveObjects[key] = pipeBody;
                     pipeBody.transform.SetParent(SystemHolder.instance.liveListObject.transform);
                     bool shouldAnimateIn = !isInitialSync && closestSqrDistance < 50.0f * 50.0f;
-                    pipeBody.setup(ConnectionPair, shouldAnimateIn);
+                    pipeBody.setup(connection, shouldAnimateIn);
                 }
             }
         }
