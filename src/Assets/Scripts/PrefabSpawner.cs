@@ -16,7 +16,7 @@ public class PrefabSpawner : MonoBehaviour
         {
             for (int i = 0; i < quantityOfEach; i++)
             {
-                GameObject instance = Instantiate(prefab, transform, true) as GameObject;
+                Instantiate(prefab, transform, true);
             }
         }
 

@@ -49,13 +49,12 @@ public abstract class DoorBehaviour : PropBehaviour, IInteractable
             return;
         }
 
-        var d = new SetPropUpgradeSlotData
+        SystemHolder.instance.inputActionManager.add(new SetPropUpgradeSlotData
         {
             prop = new PropNetworkIdentifier(this),
             index = 0,
             upgraded = true,
-        };
-        SystemHolder.instance.inputActionManager.add(d);
+        });
     }
 
     public unsafe bool IsInteractable(InteractionMode interactionMode)

@@ -21,7 +21,7 @@ public class PipeSyncer
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(connection, (int)pipeType);
+            return HashCode.Combine(connection, pipeType);
         }
 
     }
