@@ -39,7 +39,7 @@ public class JunkObjectBehavior : PropBehaviour, IDisintegrate
     public override unsafe void resetVisualisation(bool isNewlyCreated)
     {
         base.resetVisualisation(isNewlyCreated);
-        var mesh = this.propHandle.p->data.junk.meshIndex;
-        this.GetComponent<MeshFilter>().mesh = this.meshes[mesh];
+        var meshIndex = this.propHandle.p->data.junk.meshIndex;
+        this.GetComponent<MeshFilter>().mesh = this.meshes[meshIndex];
     }
 }
